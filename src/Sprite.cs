@@ -1,0 +1,90 @@
+using UnityEngine;
+
+public class Sprite
+{
+	public int m_offset; // file offset
+	public int m_size; // file size
+	public string m_fileName = string.Empty; // file name
+	public int m_altSize; // file size
+	public int m_extra1;
+	public int m_extra2;
+	public PACKGROUP m_group;
+	public string m_uri = string.Empty; // uri
+	public Rectangle m_rect;
+	public bool m_visible = true;
+	public Texture2D m_texture;
+	public Material m_material;
+
+	public Sprite()
+	{
+	}
+
+	public void Load(Asset asset)
+	{
+		byte[] buf = null;
+		if (m_offset == 0) {
+			if (m_fileName.Length == 0) {
+				return;
+			}
+		} else if (G._118.__109()) {
+			asset.__2(m_offset);
+			buf = asset.__6(m_size);
+		} else {
+			asset.__2(m_offset + m_size);
+			buf = asset.__6(m_altSize);
+		}
+
+		G.__98(m_material);
+		m_material = null;
+		G.__98(m_texture);
+		m_texture = null;
+		m_texture = new Texture2D(4, 4, TextureFormat.RGB24, false);
+		m_texture.LoadImage(buf);
+		m_texture.filterMode = FilterMode.Bilinear;
+		m_texture.wrapMode = TextureWrapMode.Clamp;
+
+		m_material = new Material(G._118.__104(G._118._170 ? SHADER.ALPHAPOST : SHADER.ALPHAPRE));
+		m_material.mainTexture = m_texture;
+		m_material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+	}
+
+	public void Unload()
+	{
+		G.__98(m_material);
+		m_material = null;
+		G.__98(m_texture);
+		m_texture = null;
+	}
+
+	public void Set(int x, int y)
+	{
+		m_rect.x = x;
+		m_rect.y = y;
+	}
+
+	public void Set(int x, int y, int w, int h)
+	{
+		m_rect.x = x;
+		m_rect.y = y;
+		m_rect.width = w;
+		m_rect.height = h;
+	}
+
+	public void Set(Rectangle rc)
+	{
+		m_rect.x= rc.x;
+		m_rect.y= rc.y;
+		m_rect.width = rc.width;
+		m_rect.height = rc.height;
+	}
+
+	public int GetX()
+	{
+		return m_rect.x;
+	}
+
+	public int GetY()
+	{
+		return m_rect.y;
+	}
+}
