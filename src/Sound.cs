@@ -61,15 +61,15 @@ public class Sound
 		switch (m_type) {
 		case Sound.TYPE.SFX:
 		{
-			if (G._118._194 == 0.0f) {
+			if (G.game.m_sfxVolume == 0.0f) {
 				return false; // no error
 			}
-			Asset asset = G.__67(G._91);
+			Asset asset = G.OpenAsset(G.sfxFile);
 			if (asset == null) {
 				return false;
 			}
-			asset.__2(m_offset);
-			byte[] buf = asset.__6(m_size);
+			asset.Seek(m_offset);
+			byte[] buf = asset.ReadBytes(m_size);
 			asset.Close();
 			int ch = m_stereo ? 2 : 1;
 			m_clip = AudioClip.Create(string.Empty, m_samples, ch, m_frequency, false);
@@ -96,32 +96,32 @@ public class Sound
 		}
 		case Sound.TYPE.VOICE:
 		{
-			if (G._118._195 == 0.0f) {
+			if (G.game.m_voiceVolume == 0.0f) {
 				return false; // no error
 			}
 			m_volume = volume;
-			string fileName1 = G._87 + m_fileName + G._80;
-			G._111.OpenAudioFile(this, fileName1);
+			string fileName1 = G.voicePath + m_fileName + G.audioExt;
+			G.audioLoader.OpenAudioFile(this, fileName1);
 			break;
 		}
 		case Sound.TYPE.MUSIC:
 		{
-			if (G._118._196 == 0.0f) {
+			if (G.game.m_musicVolume == 0.0f) {
 				return false; // no error
 			}
 			m_volume = volume;
-			string fileName2 = G._84 + m_fileName + G._80;
-			G._111.OpenAudioFile(this, fileName2);
+			string fileName2 = G.musicPath + m_fileName + G.audioExt;
+			G.audioLoader.OpenAudioFile(this, fileName2);
 			break;
 		}
 		case Sound.TYPE.CINEMATIC:
 		{
-			if (G._118._195 == 0.0f) {
+			if (G.game.m_voiceVolume == 0.0f) {
 				return false; // no error
 			}
 			m_volume = volume;
-			string fileName3 = G._86 + m_fileName + G._80;
-			G._111.OpenAudioFile(this, fileName3);
+			string fileName3 = G.cinematicPath + m_fileName + G.audioExt;
+			G.audioLoader.OpenAudioFile(this, fileName3);
 			break;
 		}
 		}
@@ -154,13 +154,13 @@ public class Sound
 
 		switch (m_type) {
 		case Sound.TYPE.SFX:
-			G._118._239.Add(this);
+			G.game.m_sfx.Add(this);
 			break;
 		case Sound.TYPE.VOICE:
-			G._118._240 = this;
+			G.game.m_voice = this;
 			break;
 		case Sound.TYPE.MUSIC:
-			G._118._241 = this;
+			G.game.m_music = this;
 			break;
 		}
 		return true;
@@ -177,21 +177,21 @@ public class Sound
 
 	public void Stop()
 	{
-		G._111.Cancel(this);
+		G.audioLoader.Cancel(this);
 		switch (m_type) {
 		case Sound.TYPE.SFX:
-			G._118._239.Remove(this);
+			G.game.m_sfx.Remove(this);
 			break;
 		case Sound.TYPE.VOICE:
-			G._118._240 = null;
+			G.game.m_voice = null;
 			break;
 		case Sound.TYPE.MUSIC:
-			G._118._241 = null;
+			G.game.m_music = null;
 			break;
 		}
 		if (m_source != null) {
 			m_source.Stop();
-			G.__98(m_source);
+			G.SafeDestroy(m_source);
 			m_source = null; // KILL
 		}
 		m_volume = 1.0f;
@@ -219,16 +219,16 @@ public class Sound
 			m_volume = volume;
 			switch (m_type) {
 			case Sound.TYPE.SFX:
-				m_source.volume = G._118._194 / 10.0f * volume;
+				m_source.volume = G.game.m_sfxVolume / 10.0f * volume;
 				break;
 			case Sound.TYPE.VOICE:
-				m_source.volume = G._118._195 / 10.0f * volume;
+				m_source.volume = G.game.m_voiceVolume / 10.0f * volume;
 				break;
 			case Sound.TYPE.MUSIC:
-				m_source.volume = G._118._196 / 10.0f * volume;
+				m_source.volume = G.game.m_musicVolume / 10.0f * volume;
 				break;
 			case Sound.TYPE.CINEMATIC:
-				m_source.volume = G._118._195 / 10.0f * volume;
+				m_source.volume = G.game.m_voiceVolume / 10.0f * volume;
 				break;
 			}
 		}

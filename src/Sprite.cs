@@ -10,7 +10,7 @@ public class Sprite
 	public int m_extra2;
 	public PACKGROUP m_group;
 	public string m_uri = string.Empty; // uri
-	public Rectangle m_rect;
+	public Rectangle m_rect = new Rectangle();
 	public bool m_visible = true;
 	public Texture2D m_texture;
 	public Material m_material;
@@ -26,33 +26,33 @@ public class Sprite
 			if (m_fileName.Length == 0) {
 				return;
 			}
-		} else if (G._118.__109()) {
-			asset.__2(m_offset);
-			buf = asset.__6(m_size);
+		} else if ((G.game.m_quality == QUALITY.HIGH)) {
+			asset.Seek(m_offset);
+			buf = asset.ReadBytes(m_size);
 		} else {
-			asset.__2(m_offset + m_size);
-			buf = asset.__6(m_altSize);
+			asset.Seek(m_offset + m_size);
+			buf = asset.ReadBytes(m_altSize);
 		}
 
-		G.__98(m_material);
+		G.SafeDestroy(m_material);
 		m_material = null;
-		G.__98(m_texture);
+		G.SafeDestroy(m_texture);
 		m_texture = null;
 		m_texture = new Texture2D(4, 4, TextureFormat.RGB24, false);
 		m_texture.LoadImage(buf);
 		m_texture.filterMode = FilterMode.Bilinear;
 		m_texture.wrapMode = TextureWrapMode.Clamp;
 
-		m_material = new Material(G._118.__104(G._118._170 ? SHADER.ALPHAPOST : SHADER.ALPHAPRE));
+		m_material = new Material(G.game.GetShader(G.game.m_alphaPost ? SHADER.ALPHAPOST : SHADER.ALPHAPRE));
 		m_material.mainTexture = m_texture;
 		m_material.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);
 	}
 
 	public void Unload()
 	{
-		G.__98(m_material);
+		G.SafeDestroy(m_material);
 		m_material = null;
-		G.__98(m_texture);
+		G.SafeDestroy(m_texture);
 		m_texture = null;
 	}
 

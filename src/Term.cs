@@ -5,13 +5,13 @@ public class Term
 
 	public Term()
 	{
-		m_terms = new string[G._118._172.Length];
+		m_terms = new string[G.game.m_languages.Length];
 	}
 
 	// サブタイトルも考慮
 	public string GetText()
 	{
-		string term = m_terms[G._118._191];
+		string term = m_terms[G.game.m_languageID];
 		if (term == null || term == string.Empty) {
 			return string.Empty;
 		}
@@ -23,12 +23,12 @@ public class Term
 			if (e == -1) {
 				break;
 			}
-			Variable v = G._118.__144(term.Substring(i + 1, e - i - 1));
+			Variable v = G.game.GetVariable(term.Substring(i + 1, e - i - 1));
 			if (v == null) {
 				i = e + 1;
 			} else {
 				term = term.Substring(0, i) + v.m_value + term.Substring(e + 1);
-				i = v.m_value.Length + 1;
+				i += v.m_value.Length;
 			}
 		}
 
@@ -39,13 +39,13 @@ public class Term
 			if (e == -1) {
 				break;
 			}
-			Obj o = G._118.__139(term.Substring(i + 1, e - i - 1));
+			Obj o = G.game.GetObj(term.Substring(i + 1, e - i - 1));
 			if (o == null) {
 				i = e + 1;
 			} else {
-				string value = o._336.GetText();
+				string value = o.m_text.GetText();
 				term = term.Substring(0, i) + value + term.Substring(e + 1);
-				i = value.Length + 1;
+				i += value.Length;
 			}
 		}
 

@@ -175,22 +175,22 @@ public class GraphicsDevice
 	public void Draw(Frame frame, Rectangle rc, float opacity = 1.0f)
 	{
 		SetTransformBg(rc);
-		SetUVs(frame.m_source, frame.m_sprite.textureWidth, frame.m_sprite.textureHeight, frame.m_rotated, frame.m_flipped);
-		DrawMaterial(frame.m_sprite.material, opacity);
+		SetUVs(frame.m_source, frame.m_sprite.m_texture.width, frame.m_sprite.m_texture.height, frame.m_rotated, frame.m_flipped);
+		DrawMaterial(frame.m_sprite.m_material, opacity);
 		SetDefaultUVs();
 	}
 
 	public void Draw(BackgroundSprite sprite, Rectangle rc, Effect fx)
 	{
-		if (sprite.gridRows == 0)
+		if (sprite.m_rows == 0)
 		{
 			if (fx == null)
 			{
-				Draw(sprite.grids[0].material, rc, 1);
+				Draw(sprite.m_sprites[0].m_material, rc, 1);
 			}
 			else
 			{
-				Draw(sprite.grids[0].texture, fx, rc);
+				Draw(sprite.m_sprites[0].m_texture, fx, rc);
 			}
 		}
 		else
@@ -198,24 +198,24 @@ public class GraphicsDevice
 			int width = 1024 * rc.width;
 			int height = 1024 * rc.height;
 
-			width = width / sprite.width;
-			height = height / sprite.height;
+			width = width / sprite.m_width;
+			height = height / sprite.m_height;
 
-			for (int y = 0; y < sprite.gridRows; ++y)
+			for (int y = 0; y < sprite.m_rows; ++y)
 			{
-				for (int x = 0; x < sprite.gridCols; ++x)
+				for (int x = 0; x < sprite.m_columns; ++x)
 				{
-					int n = y * sprite.gridCols + x;
+					int n = y * sprite.m_columns + x;
 					Rectangle gridRc = new Rectangle(rc.x + x * width, rc.y + y * height, width, height);
 
 					SetTransformScreen(gridRc);
 					if (fx == null)
 					{
-						DrawMaterial(sprite.grids[n].material, 1);
+						DrawMaterial(sprite.m_sprites[n].m_material, 1);
 					}
 					else
 					{
-						fx.Draw(sprite.grids[n].texture, gridRc, true);
+						fx.Draw(sprite.m_sprites[n].m_texture, gridRc, true);
 					}
 				}
 			}

@@ -27,6 +27,12 @@ public class MenuDialog : Menu
 		m_delayDisplay = 0;
 	}
 
+	public void Show(Dialog dialog)
+	{
+		m_dialog = dialog;
+		Next(dialog.m_firstSentence, false, true);
+	}
+
 	public void Quit()
 	{
 		if (!IsVisible())
@@ -244,7 +250,7 @@ public class MenuDialog : Menu
 				choice.m_curSentence = i;
 				choice.m_curWord = j;
 				choice.m_text = lines[j];
-				choice.m_size = G.game.m_font.MeasureText(choice.m_text);
+				choice.m_size = G.game.m_font.StringToRect(choice.m_text);
 				choice.m_rect.width = choice.m_size.x;
 				choice.m_rect.height = choice.m_size.y;
 				choice.m_rect.x = TEXT_OFFSET_X;
@@ -330,7 +336,7 @@ public class MenuDialog : Menu
 
 				if (m_curChoice != -1)
 				{
-					float scrollSpeed = G.game.m_font.m_lineHeight * G.game.m_font.m_scale / G.game.m_screenSize.height * 2000f;
+					float scrollSpeed = G.game.m_font.m_fontSize * G.game.m_font.scale / G.game.m_screenSize.height * 2000f;
 					m_directSpeechOffsetX += G.game.m_deltaTime * scrollSpeed;
 					float maxOffsetX = cursorOffsetX - (G.game.m_screenSize.width - TEXT_OFFSET_X);
 					if (m_directSpeechOffsetX > maxOffsetX)
@@ -351,7 +357,7 @@ public class MenuDialog : Menu
 		if (IsVisible() && m_displayChoice)
 		{
 			int hoverTop = m_coords.Count == 0 ? 0 : m_coords[0].m_rect.y - 8;
-			G.graphicsDevice.Draw(G.game.m_choiceBackground.material, new Rectangle(0, hoverTop, G.game.m_screenSize.width, G.game.m_screenSize.height - hoverTop), 1.0f);
+			G.graphicsDevice.Draw(G.game.m_choiceBackground.m_material, new Rectangle(0, hoverTop, G.game.m_screenSize.width, G.game.m_screenSize.height - hoverTop), 1.0f);
 
 			for (int i = 0 ; i < m_coords.Count ; ++i)
 			{
@@ -359,7 +365,7 @@ public class MenuDialog : Menu
 				if (!choice.m_active || !choice.m_choice) continue;
 				UnityEngine.Color colorText = m_coords[i].m_rect.IsInside(G.game.m_mouseMoveX, G.game.m_mouseMoveY) ? G.game.m_menuChoiceTextOverColor : G.game.m_menuChoiceTextColor;
 				int curChoiceOffy = (i == m_curChoice) ? (int)(m_directSpeechOffsetX) : 0;
-				G.game.m_font.Draw(m_coords[i].m_text, m_coords[i].m_rect.x - curChoiceOffy, m_coords[i].m_rect.y, colorText, 1.0f);
+				G.game.m_font.DrawString(m_coords[i].m_text, m_coords[i].m_rect.x - curChoiceOffy, m_coords[i].m_rect.y, colorText, 1.0f);
 			}
 		}
 

@@ -165,9 +165,9 @@ public class FontType
 
 	public void DrawString(Color color, ref string[] lines, ref Point[] positions, float opacity = 1f)
 	{
-		float width_ = G.Display.WidthScale;
-		float width = G.Display.GUIRect.width;
-		float height = G.Display.GUIRect.height;
+		float width_ = G.gameRatioX;
+		float width = G.game.m_screenSize.width;
+		float height = G.game.m_screenSize.height;
 		float quadHeight = (float)m_fontSize * scale / height * 2f;
 		float quadSpace = (float)m_spaceWidth * scale / width * 2f * width_;
 		int totalChars = 0;
@@ -230,9 +230,9 @@ public class FontType
 				m_uvs[currentVertex + 1].x = (float)m_rects[rec].Right() / (float)m_textureSize;
 				m_uvs[currentVertex + 1].y = 1.0f - (float)m_rects[rec].y / (float)m_textureSize;
 				m_uvs[currentVertex + 2].x = (float)m_rects[rec].Right() / (float)m_textureSize;
-				m_uvs[currentVertex + 2].y = 1.0f - (float)m_rects[rec].Bottom() / (float)m_textureSize;
+				m_uvs[currentVertex + 2].y = 1.0f - (float)m_rects[rec].GetBottom() / (float)m_textureSize;
 				m_uvs[currentVertex + 3].x = (float)m_rects[rec].x / (float)m_textureSize;
-				m_uvs[currentVertex + 3].y = 1.0f - (float)m_rects[rec].Bottom() / (float)m_textureSize;
+				m_uvs[currentVertex + 3].y = 1.0f - (float)m_rects[rec].GetBottom() / (float)m_textureSize;
 				m_triangles[currentTri] = currentVertex;
 				m_triangles[currentTri + 1] = currentVertex + 1;
 				m_triangles[currentTri + 2] = currentVertex + 2;
