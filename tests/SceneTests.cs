@@ -32,7 +32,7 @@ public class SceneTests : GameTest
 		Host.Tap(100, 650);
 		Host.Wait(1);
 		Assert.Equal((1000, 6500), (Alice.m_x, Alice.m_y));
-		Assert.Equal(new Rectangle(50, 450, 100, 200).x, Alice.m_rect.x);
+		Assert.Equal((50, 450), (Alice.m_rect.x, Alice.m_rect.y));
 		Assert.Null(Host.hall.m_highlightedZone);
 	}
 
