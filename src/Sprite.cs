@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.IO;
 
 public class Sprite
 {
@@ -26,6 +27,7 @@ public class Sprite
 			if (m_fileName.Length == 0) {
 				return;
 			}
+			buf = File.ReadAllBytes(Path.Combine(G.dataPath, m_fileName));
 		} else if ((G.game.m_quality == QUALITY.HIGH)) {
 			asset.Seek(m_offset);
 			buf = asset.ReadBytes(m_size);

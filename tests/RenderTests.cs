@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,12 @@ public class RenderTests : GameTest
 		Assert.Equal(2, sprite.GetY());
 		sprite.Unload();
 		Assert.Null(sprite.m_texture);
+		// no offset: the named file in the data folder
+		Application.streamingAssetsPath = Path.GetTempPath();
+		File.Copy(Path.Combine(Resources.path, "Textures/font.png"), Path.Combine(Path.GetTempPath(), "sprite.png"), true);
+		sprite = new Sprite { m_fileName = "sprite.png" };
+		sprite.Load(null);
+		Assert.Equal(256, sprite.m_texture.width);
 	}
 
 	[Fact]
