@@ -41,10 +41,10 @@ public static class Host
 		main.OnPostRender();
 	}
 
-	// a touch at game pixels, on the device's pixels (y up)
+	// a touch at game pixels, on the device's pixels of the game screen (y up)
 	public static Touch Finger(TouchPhase phase, int x, int y)
 	{
-		return new Touch { phase = phase, position = new Vector2(x * Screen.width / 1024f, (768 - y) * Screen.height / 768f) };
+		return new Touch { phase = phase, position = new Vector2(G.gameScreenRc.x + x * G.gameScreenRc.width / 1024f, (768 - y) * Screen.height / 768f) };
 	}
 
 	public static void Tap(int x, int y)

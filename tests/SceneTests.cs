@@ -34,6 +34,9 @@ public class SceneTests : GameTest
 		Assert.Equal((1000, 6500), (Alice.m_x, Alice.m_y));
 		Assert.Equal((50, 450), (Alice.m_rect.x, Alice.m_rect.y));
 		Assert.Null(Host.hall.m_highlightedZone);
+		// the game screen's left edge on the 1280x720 device, beside its border
+		Host.Frame(new Touch { phase = TouchPhase.Began, position = new Vector2(160, 360) });
+		Assert.Equal(0, game.m_mouseMoveX);
 	}
 
 	[Fact]

@@ -83,7 +83,7 @@ public class InputManager
 		Scene scene = G.game.GetScene();
 		if (Input.touchCount > 0)
 		{
-			mouseMoveX = (int)(Input.GetTouch(0).position.x / G.screenSize.width * G.game.m_screenSize.width);
+			mouseMoveX = (int)((Input.GetTouch(0).position.x - G.gameScreenRc.x) / G.gameScreenRc.width * G.game.m_screenSize.width);
 			mouseMoveY = G.game.m_screenSize.height - (int)(Input.GetTouch(0).position.y / G.screenSize.height * G.game.m_screenSize.height);
 			if (scene != null)
 			{
