@@ -82,11 +82,14 @@ public static class G
 		return File.Exists(path) ? new Asset(File.ReadAllBytes(path)) : null;
 	}
 
-	// a temporary texture of rc's size holding that part of the game screen
+	// a temporary texture of rc's size holding that part of the game screen, which the device shows over gameScreenRc
 	public static RenderTexture GetTextureRender(Rectangle rc)
 	{
 		RenderTexture texture = RenderTexture.GetTemporary(rc.width, rc.height);
-		Graphics.Blit(RenderTexture.active, texture);
+		Rectangle size = game.m_screenSize;
+		Graphics.Blit(RenderTexture.active, texture,
+			new Vector2((float)rc.width / size.width * gameRatioX, (float)rc.height / size.height),
+			new Vector2((gameScreenRc.x + (float)rc.x / size.width * gameScreenRc.width) / Screen.width, 1 - (float)rc.GetBottom() / size.height));
 		return texture;
 	}
 

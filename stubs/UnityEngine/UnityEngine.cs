@@ -264,7 +264,7 @@ namespace UnityEngine
 	public static class Graphics
 	{
 		public static void DrawMeshNow(Mesh mesh, Matrix4x4 matrix) {}
-		public static void Blit(Texture source, RenderTexture dest) {}
+		public static void Blit(Texture source, RenderTexture dest, Vector2 scale, Vector2 offset) {}
 	}
 
 	public class TextAsset : Object
