@@ -54,7 +54,7 @@ public class FontType
 			m_code2Rect.Add(m_chars[i], i);
 		}
 
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < m_meshes.Length; i++)
 		{
 			m_meshes[i] = new Mesh();
 			m_meshes[i].MarkDynamic();
@@ -96,7 +96,7 @@ public class FontType
 			m_code2Rect.Add(m_chars[i], i);
 		}
 		
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < m_meshes.Length; i++)
 		{
 			m_meshes[i] = new Mesh();
 			m_meshes[i].MarkDynamic();
@@ -105,7 +105,7 @@ public class FontType
 
 	public void Finish()
 	{
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < m_meshes.Length; i++)
 			m_meshes[i] = null;
 		m_vertices = null;
 		m_uvs = null;
@@ -141,8 +141,7 @@ public class FontType
 				continue;
 			}
 			char c = text[i];
-			int rec = -1;
-			if (!m_code2Rect.TryGetValue(c, out rec))
+			if (!m_code2Rect.TryGetValue(c, out int rec))
 			{
 				width += m_spaceWidth;
 				continue;
@@ -165,11 +164,11 @@ public class FontType
 
 	public void DrawString(Color color, ref string[] lines, ref Point[] positions, float opacity = 1f)
 	{
-		float width_ = G.gameRatioX;
+		float ratioX = G.gameRatioX;
 		float width = G.game.m_screenSize.width;
 		float height = G.game.m_screenSize.height;
-		float quadHeight = (float)m_fontSize * scale / height * 2f;
-		float quadSpace = (float)m_spaceWidth * scale / width * 2f * width_;
+		float quadHeight = m_fontSize * scale / height * 2f;
+		float quadSpace = m_spaceWidth * scale / width * 2f * ratioX;
 		int totalChars = 0;
 		for (int i = 0; i < lines.Length; i++)
 		{
@@ -187,13 +186,12 @@ public class FontType
 		m_vertices = new Vector3[totalChars * 4];
 		m_uvs = new Vector2[totalChars * 4];
 		m_triangles = new int[totalChars * 6];
-		int iter = 0;
 		int iterChars = 0;
-		for (; iter < lines.Length; iter++)
+		for (int iter = 0; iter < lines.Length; iter++)
 		{
-			float currentX = (((float)positions[iter].x) / (float)width) * 2f - 1f;
-			currentX *= width_;
-			float currentY = (((float)positions[iter].y) / (float)height) * 2f - 1f;
+			float currentX = positions[iter].x / width * 2f - 1f;
+			currentX *= ratioX;
+			float currentY = positions[iter].y / height * 2f - 1f;
 			for (int j = 0; j < lines[iter].Length; j++)
 			{
 				if (lines[iter][j] == ' ' || lines[iter][j] == '\u0001')
@@ -204,14 +202,13 @@ public class FontType
 				int currentVertex = iterChars * 4;
 				int currentTri = iterChars * 6;
 				char c = lines[iter][j];
-				int rec = -1;
-				if (!m_code2Rect.TryGetValue(c, out rec))
+				if (!m_code2Rect.TryGetValue(c, out int rec))
 				{
 					currentX += quadSpace;
 					continue;
 				}
-				float w = (float)m_rects[rec].width * scale / width * 2f;
-				w *= width_;
+				float w = m_rects[rec].width * scale / width * 2f;
+				w *= ratioX;
 				m_vertices[currentVertex].z = 0f;
 				m_vertices[currentVertex + 1].z = 0f;
 				m_vertices[currentVertex + 2].z = 0f;
@@ -225,14 +222,14 @@ public class FontType
 				m_vertices[currentVertex + 3].x = currentX;
 				m_vertices[currentVertex + 3].y = -(currentY + quadHeight);
 
-				m_uvs[currentVertex].x = (float)m_rects[rec].x / (float)m_textureSize;
-				m_uvs[currentVertex].y = 1.0f - (float)m_rects[rec].y / (float)m_textureSize;
-				m_uvs[currentVertex + 1].x = (float)m_rects[rec].Right() / (float)m_textureSize;
-				m_uvs[currentVertex + 1].y = 1.0f - (float)m_rects[rec].y / (float)m_textureSize;
-				m_uvs[currentVertex + 2].x = (float)m_rects[rec].Right() / (float)m_textureSize;
-				m_uvs[currentVertex + 2].y = 1.0f - (float)m_rects[rec].GetBottom() / (float)m_textureSize;
-				m_uvs[currentVertex + 3].x = (float)m_rects[rec].x / (float)m_textureSize;
-				m_uvs[currentVertex + 3].y = 1.0f - (float)m_rects[rec].GetBottom() / (float)m_textureSize;
+				m_uvs[currentVertex].x = (float)m_rects[rec].x / m_textureSize;
+				m_uvs[currentVertex].y = 1.0f - (float)m_rects[rec].y / m_textureSize;
+				m_uvs[currentVertex + 1].x = (float)m_rects[rec].Right() / m_textureSize;
+				m_uvs[currentVertex + 1].y = 1.0f - (float)m_rects[rec].y / m_textureSize;
+				m_uvs[currentVertex + 2].x = (float)m_rects[rec].Right() / m_textureSize;
+				m_uvs[currentVertex + 2].y = 1.0f - (float)m_rects[rec].GetBottom() / m_textureSize;
+				m_uvs[currentVertex + 3].x = (float)m_rects[rec].x / m_textureSize;
+				m_uvs[currentVertex + 3].y = 1.0f - (float)m_rects[rec].GetBottom() / m_textureSize;
 				m_triangles[currentTri] = currentVertex;
 				m_triangles[currentTri + 1] = currentVertex + 1;
 				m_triangles[currentTri + 2] = currentVertex + 2;
