@@ -100,8 +100,8 @@ public class Sound
 				return false; // no error
 			}
 			m_volume = volume;
-			string fileName1 = G.voicePath + m_fileName + G.audioExt;
-			G.audioLoader.OpenAudioFile(this, fileName1);
+			string fileName = G.voicePath + m_fileName + G.audioExt;
+			G.audioLoader.OpenAudioFile(this, fileName);
 			break;
 		}
 		case Sound.TYPE.MUSIC:
@@ -110,8 +110,8 @@ public class Sound
 				return false; // no error
 			}
 			m_volume = volume;
-			string fileName2 = G.musicPath + m_fileName + G.audioExt;
-			G.audioLoader.OpenAudioFile(this, fileName2);
+			string fileName = G.musicPath + m_fileName + G.audioExt;
+			G.audioLoader.OpenAudioFile(this, fileName);
 			break;
 		}
 		case Sound.TYPE.CINEMATIC:
@@ -120,8 +120,8 @@ public class Sound
 				return false; // no error
 			}
 			m_volume = volume;
-			string fileName3 = G.cinematicPath + m_fileName + G.audioExt;
-			G.audioLoader.OpenAudioFile(this, fileName3);
+			string fileName = G.cinematicPath + m_fileName + G.audioExt;
+			G.audioLoader.OpenAudioFile(this, fileName);
 			break;
 		}
 		}
