@@ -266,8 +266,7 @@ public class MenuDialog : Menu
 
 	public void OnEvent(int x, int y)
 	{
-		float f = 0.500000f;
-		if (IsVisible() && (G.game.m_time - m_speechWaitTime) > f)
+		if (IsVisible() && (G.game.m_time - m_speechWaitTime) > 0.5f)
 		{
 			if (m_displayChoice)
 			{
@@ -364,8 +363,8 @@ public class MenuDialog : Menu
 				Sentence choice = m_sentence.m_logicalNexts[m_coords[i].m_curSentence];
 				if (!choice.m_active || !choice.m_choice) continue;
 				UnityEngine.Color colorText = m_coords[i].m_rect.IsInside(G.game.m_mouseMoveX, G.game.m_mouseMoveY) ? G.game.m_menuChoiceTextOverColor : G.game.m_menuChoiceTextColor;
-				int curChoiceOffy = (i == m_curChoice) ? (int)(m_directSpeechOffsetX) : 0;
-				G.game.m_font.DrawString(m_coords[i].m_text, m_coords[i].m_rect.x - curChoiceOffy, m_coords[i].m_rect.y, colorText, 1.0f);
+				int curChoiceOffsetX = (i == m_curChoice) ? (int)m_directSpeechOffsetX : 0;
+				G.game.m_font.DrawString(m_coords[i].m_text, m_coords[i].m_rect.x - curChoiceOffsetX, m_coords[i].m_rect.y, colorText, 1.0f);
 			}
 		}
 
