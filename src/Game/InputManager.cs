@@ -9,7 +9,7 @@ public class InputManager
 	public bool mouselock  = false;
 	public float   mouseTimerDelta = 0;
 	public float timeScroll     = 0;
-	public float timeScroll2    = 0;
+	public float timeSecondTouch = 0;
 
 
 	public InputManager()
@@ -32,15 +32,15 @@ public class InputManager
 
 		if (Input.touchCount > 1)
 		{
-			if (timeScroll2 == 0.0f)
+			if (timeSecondTouch == 0.0f)
 			{
 				isTouchSecond = true;
-				timeScroll2 = G.game.m_time;
+				timeSecondTouch = G.game.m_time;
 			}
 		}
 		else
 		{
-			timeScroll2 = 0.0f;
+			timeSecondTouch = 0.0f;
 		}
 
 		if (Input.touchCount > 0)
