@@ -133,9 +133,9 @@ public class GraphicsDevice
 	public void DrawBorder()
 	{
 		SetTransform(G.gameScreenRc);
-		UnityEngine.RenderTexture newRenderTexture = G.GetTextureRender(G.game.m_screenTextBound);
+		RenderTexture newRenderTexture = G.GetTextureRender(G.game.m_screenTextBound);
 		G.PushRenderTexture();
-		G.imageRender.mainTexture = (Texture)newRenderTexture;
+		G.imageRender.mainTexture = newRenderTexture;
 		DrawMaterial(G.imageRender);
 		G.imageRender.mainTexture = null;
 		G.ReleaseRenderTexture(newRenderTexture);
