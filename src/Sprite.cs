@@ -28,7 +28,7 @@ public class Sprite
 				return;
 			}
 			buf = File.ReadAllBytes(Path.Combine(G.dataPath, m_fileName));
-		} else if ((G.game.m_quality == QUALITY.HIGH)) {
+		} else if (G.game.m_quality == QUALITY.HIGH) {
 			asset.Seek(m_offset);
 			buf = asset.ReadBytes(m_size);
 		} else {
